@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace UnityTemplateProjects.Behaviour
+{
+    /// <summary>
+    /// Has no members, so adding it to an object adds no behaviour.
+    /// </summary>
+    public class AIController : MonoBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.Rendering.Universal;
+
+namespace UnityTemplateProjects.Behaviour
+{
+    public class FieldOfViewRenderer : MonoBehaviour
+    {
+        [SerializeField] private Material FOVMaterial;
+        
+        
+        
+        private void Awake()
+        {
+            var m_projector = GetComponent<DecalProjector>();
+            // Each renderer gets its own material copy, so SetColor tints only this agent's cone
+            // and not every projector sharing FOVMaterial.
+            m_projector.material = Instantiate(FOVMaterial);
+        }
+
+        public void SetColor(Color color)
+        {
+            var m_projector = GetComponent<DecalProjector>();
+            
+            m_projector.material.color = color;
+        }
+    }
+}
