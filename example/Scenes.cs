@@ -85,7 +85,7 @@ namespace Example
             agent.AddComponent<SphereCollider>();
             return Add<AIStateMachine>(agent, ("m_agent", navMeshAgent), ("m_fieldOfViewRenderer", Add<FieldOfViewRenderer>(cone, ("FOVMaterial", new Material()))),
                 ("m_animator", agent.AddComponent<Animator>()), ("m_chaseInsteadOfFlee", chaseInsteadOfFlee), ("m_detectionAngle", 90f), ("m_detectionDistance", 6f),
-                ("m_idleDuration", 4f), ("m_maxWalkDistance", 5f), ("m_fleeFromPlayerAngle", 45f), ("m_fleeRadius", 6f), ("m_lastSeenDuration", 2f), ("m_attackDuration", 1.5f),
+                ("m_idleDuration", 6f), ("m_maxWalkDistance", 5f), ("m_fleeFromPlayerAngle", 45f), ("m_fleeRadius", 6f), ("m_lastSeenDuration", 2f), ("m_attackDuration", 1.5f),
                 ("m_viewConeAttackColor", Red), ("m_defaultViewConeColor", White), ("m_playerInViewConeColor", Yellow),
                 ("m_source", agent.AddComponent<AudioSource>()), ("m_chopClip", Clip("chop")), ("m_gaspClip", Clip("gasp")));
         }
