@@ -83,7 +83,7 @@ namespace Tests
             Assert.True(agent.Agent.isStopped);
             Assert.Equal(agent.DefaultViewConeColor, Cone(agent));
 
-            Program.Run(4.1f);
+            Program.Run(agent.IdleDuration + 0.1f);
             Assert.Equal("Searching", agent.Animator.stateName);
             Assert.False(agent.Agent.isStopped);
             Until(() => agent.Animator.stateName != "Searching");
@@ -135,6 +135,21 @@ namespace Tests
             Assert.DoesNotContain("Banner", screen);
             Program.Move(1f, 0f, 0.5f);
             Assert.Equal(1.5f, Tip.position.x, 0.01f);
+        }
+
+        [Fact]
+        public void AgentThatDoesNotChaseFleesTheMovingTipThenIdles()
+        {
+            Play();
+            var runner = Agent("Runner 1");
+            Program.Move(0f, -1f, 1.2f);
+            Assert.Equal("Running", runner.Animator.stateName);
+            Assert.True(Tip.position.z < -3f && runner.transform.position.z < -9f);
+            Program.Run(1f);
+            Assert.Equal("Running", runner.Animator.stateName);
+            Program.Run(1.5f);
+            Assert.Equal("Idle", runner.Animator.stateName);
+            Assert.True(runner.transform.position.z - Tip.position.z < -runner.FleeRadius);
         }
 
         [Fact]
@@ -195,6 +210,28 @@ namespace Tests
             Lose();
             Assert.True(Program.Click("Title"));
             Assert.StartsWith("scene: Title\n" + MainMenu, Program.Screen());
+        }
+
+        [Fact]
+        public void ManagerCountsTheAgents()
+        {
+            Play();
+            Agent("Runner 2").SetCaught();
+            Program.Run(0f);
+            var manager = AIManager.Instance;
+            Assert.Equal((4, 3, 1, 3), (manager.TotalAgents, manager.NumberOfAgentsRemaining, manager.NumberOfAgentsDead, manager.NumberOfAgenstStillAlive()));
+        }
+
+        [Fact]
+        public void SnatchedAgentThatSawTheTipMoveStaysDead()
+        {
+            Play();
+            var chaser = Agent("Chaser 1");
+            Tip.position = new Vector3(0f, 0f, 6f);
+            chaser.SetCaught();
+            Program.Move(1f, 0f, 0.5f);
+            Assert.Equal("Death_GroundPull", chaser.Animator.stateName);
+            Assert.IsType<AIDeadState>(chaser.CurrentState);
         }
 
         [Fact]

@@ -41,6 +41,7 @@ namespace UnityTemplateProjects.Behaviour
             if (Ctx.HasBeenCaughtByPlayer)
             {
                 SwitchState(Factory.Dead());
+                return;
             }
 
             if (m_haventSeenPlayerTimer <= 0f)

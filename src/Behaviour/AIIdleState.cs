@@ -42,6 +42,7 @@ namespace UnityTemplateProjects.Behaviour
             if (Ctx.HasBeenCaughtByPlayer)
             {
                 SwitchState(Factory.Dead());
+                return;
             }
 
             // Colour and EnteredAiViewCone repeat every tick in view; ExitedAiViewCone fires once,
@@ -52,10 +53,11 @@ namespace UnityTemplateProjects.Behaviour
                 Ctx.FieldOfViewRenderer.SetColor(Ctx.PlayerInViewConeColor);
                 PlayerController.Instance.EnteredAiViewCone();
 
-                // Being seen alone does not trigger a chase; only player input above zero does.
+                // Being seen alone does not trigger a chase or flight; only player input above zero does.
                 if (PlayerController.Instance.rootTip.InputMagnitude > 0)
                 {
-                    SwitchState(Factory.Chase());
+                    SwitchState(Ctx.ChaseInsteadOfFlee ? Factory.Chase() : Factory.Flee());
+                    return;
                 }
             }
             else

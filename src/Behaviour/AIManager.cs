@@ -32,14 +32,14 @@ namespace UnityTemplateProjects.Behaviour
         }
 
         /// <summary>
-        /// Counts agents whose CurrentState is AIDeadState. It does not check IsDead.
+        /// Counts agents whose CurrentState is not AIDeadState. It does not check IsDead.
         /// </summary>
         public int NumberOfAgenstStillAlive()
         {
             int remainingAgents = 0;
             foreach (var character in m_allAgents)
             {
-                if(character.CurrentState is AIDeadState)
+                if(!(character.CurrentState is AIDeadState))
                     remainingAgents++;
             }
                 

@@ -42,9 +42,10 @@ namespace UnityTemplateProjects.Behaviour
             if (Ctx.HasBeenCaughtByPlayer)
             {
                 SwitchState(Factory.Dead());
+                return;
             }
 
-            // Same cone handling as Idle: only a moving player starts a chase.
+            // Same cone handling as Idle: only a moving player starts a chase or flight.
             if (Ctx.PlayerInConeOfView())
             {
                 m_playerIsInCone = true;
@@ -53,7 +54,8 @@ namespace UnityTemplateProjects.Behaviour
 
                 if (PlayerController.Instance.rootTip.InputMagnitude > 0)
                 {
-                    SwitchState(Factory.Chase());
+                    SwitchState(Ctx.ChaseInsteadOfFlee ? Factory.Chase() : Factory.Flee());
+                    return;
                 }
             }
             else
