@@ -232,6 +232,12 @@ namespace Tests
             Program.Move(1f, 0f, 0.5f);
             Assert.Equal("Death_GroundPull", chaser.Animator.stateName);
             Assert.IsType<AIDeadState>(chaser.CurrentState);
+
+            var wanderer = Agent("Runner 2");
+            Until(() => wanderer.CurrentState is AIWanderState && wanderer.Agent.remainingDistance < 0.1f);
+            wanderer.SetCaught();
+            Program.Run(0f);
+            Assert.IsType<AIDeadState>(wanderer.CurrentState);
         }
 
         [Fact]
