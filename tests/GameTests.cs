@@ -219,7 +219,7 @@ namespace Tests
             Agent("Runner 2").SetCaught();
             Program.Run(0f);
             var manager = AIManager.Instance;
-            Assert.Equal((4, 3, 1, 3), (manager.TotalAgents, manager.NumberOfAgentsRemaining, manager.NumberOfAgentsDead, manager.NumberOfAgenstStillAlive()));
+            Assert.Equal((4, 3, 1, 3), (manager.TotalAgents, manager.NumberOfAgentsRemaining, manager.NumberOfAgentsDead, manager.NumberOfAgentsStillAlive()));
         }
 
         [Fact]

@@ -34,7 +34,7 @@ namespace UnityTemplateProjects.Behaviour
         /// <summary>
         /// Counts agents whose CurrentState is not AIDeadState. It does not check IsDead.
         /// </summary>
-        public int NumberOfAgenstStillAlive()
+        public int NumberOfAgentsStillAlive()
         {
             int remainingAgents = 0;
             foreach (var character in m_allAgents)
