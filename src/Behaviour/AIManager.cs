@@ -13,8 +13,8 @@ namespace UnityTemplateProjects.Behaviour
         /// <summary>
         /// Both counts walk the whole list on every call.
         /// </summary>
-        public int NumberOfAgentsRemaining => m_allAgents.Count<AIStateMachine>(x => !x.IsDead);
-        public int NumberOfAgentsDead => m_allAgents.Count<AIStateMachine>(x => x.IsDead);
+        public int NumberOfAgentsRemaining => m_allAgents.Count(x => !x.IsDead);
+        public int NumberOfAgentsDead => m_allAgents.Count(x => x.IsDead);
         
         public Action AllAgentsDead;
 
