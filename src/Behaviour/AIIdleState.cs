@@ -7,7 +7,7 @@ namespace UnityTemplateProjects.Behaviour
         float m_timer;
         bool m_playerIsInCone;
         
-        bool m_idleTimeRunOut => m_timer <= 0;
+        bool IdleTimeRunOut => m_timer <= 0;
 
         public AIIdleState(AIStateMachine currentContext, AIStateFactory aiStateFactory) : base(currentContext, aiStateFactory){}
 
@@ -71,7 +71,7 @@ namespace UnityTemplateProjects.Behaviour
                 m_playerIsInCone = false;
             }
 
-            if (m_idleTimeRunOut)
+            if (IdleTimeRunOut)
             {
                 SwitchState(Factory.Wander());
             }

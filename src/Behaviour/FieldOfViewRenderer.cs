@@ -11,17 +11,17 @@ namespace UnityTemplateProjects.Behaviour
         
         private void Awake()
         {
-            var m_projector = GetComponent<DecalProjector>();
+            var projector = GetComponent<DecalProjector>();
             // Each renderer gets its own material copy, so SetColor tints only this agent's cone
             // and not every projector sharing FOVMaterial.
-            m_projector.material = Instantiate(FOVMaterial);
+            projector.material = Instantiate(FOVMaterial);
         }
 
         public void SetColor(Color color)
         {
-            var m_projector = GetComponent<DecalProjector>();
+            var projector = GetComponent<DecalProjector>();
             
-            m_projector.material.color = color;
+            projector.material.color = color;
         }
     }
 }

@@ -106,8 +106,8 @@ namespace UnityTemplateProjects.UserInterface
             // Maps health 0–100 to 0–1, so 75 gives 0.75. The lerp over 0–1 returns the same
             // value.
             float healthSliderValue = math.unlerp(0f, 100.0f, healthValue);
-            float lerSlider = math.lerp(0f, 1.0f, healthSliderValue);
-            healthBarFill.fillAmount = lerSlider;
+            float lerpSlider = math.lerp(0f, 1.0f, healthSliderValue);
+            healthBarFill.fillAmount = lerpSlider;
             // math.lerp does not clamp, so health outside 0–100 pushes the colour past both ends.
             // Alpha is always 1.
             Color newColor = new Color()
